@@ -6,9 +6,6 @@ namespace Bankarama
 {
 	public class AppDataDir
 	{
-		[DllImport("coredll.dll")]
-		private static extern bool SHGetSpecialFolderPath(int hwndOwner, String lpszPath, CSIDL nFolder, bool fCreate); 
-		
 		private enum CSIDL
 		{
 			CSIDL_DESKTOP = 0, 
@@ -26,7 +23,9 @@ namespace Bankarama
 				// The buffer is pre-sized for the native call to write into; the path ends at the
 				// first null character.
 				String pathName = "".PadLeft(255, ' ');
-				SHGetSpecialFolderPath(0, pathName, CSIDL.CSIDL_APPDATA, true);
+				System.Text.StringBuilder pathBuff = new System.Text.StringBuilder(pathName);
+				Util.SHGetSpecialFolderPath(0, pathBuff, (int)CSIDL.CSIDL_APPDATA, true);
+				pathName = pathBuff.ToString();
 				if (pathName.IndexOf('\0') > -1)
 				{
 					pathName = pathName.Substring(0, pathName.IndexOf('\0'));

@@ -18,6 +18,8 @@ namespace Bankarama
 		private static string[] WELCOME_TEXT = new string[] { "Welcome to Bankarama!", "Entering Transactions" };
 		private static string[] PAGE_TEXT = new string[] { "Getting started is easy.\r\n\r\nOn the next screen, enter a name and balance for a bank account you would like to track.", "Use the keypad to enter a transaction.\r\n\r\nPress right or left to choose Withdraw or Deposit."};
 		private System.Windows.Forms.MainMenu mainMenu1;
+		public static int WELCOME_MESSAGE = 0;
+		public static int DONATE_MESSAGE = 1;
 	
 		/// <summary>
 		/// pageIndex must be 0 or 1 to match WELCOME_TEXT and PAGE_TEXT.

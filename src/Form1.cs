@@ -21,7 +21,7 @@ namespace Bankarama
 		public static int TRIAL_LIMIT = 100;
 
 		static Point TRANSACTIONS_LOCATION = Style.ATV_P4C29 ? new Point(0, 115) : new Point(4, 135);
-		static Size TRANSACTION_PANEL_SIZE;
+		static Size TRANSACTION_PANEL_SIZE = Style.ATV_P4C29 ? new Size(176, 17) : new Size(215, 21);
 		static Point TIMESTAMP_LABEL_LOCATION = Style.ATV_P4C29 ? new Point(4, 2) : new Point(4, 3);
 		static Size TIMESTAMP_LABEL_SIZE = Style.ATV_P4C29 ? new Size(42, 13) : new Size(46, 17);
 
@@ -31,8 +31,8 @@ namespace Bankarama
 		static string PREF_FILENAME = "Bankarama.pref";
 		static string QD_FILENAME = "QuickDescriptions.xml";
 
-		static int TRANSACTION_MARGIN;
-		static int LABEL_PADDING;
+		static int TRANSACTION_MARGIN = 4;
+		static int LABEL_PADDING = 6;
 
 		static string WITHDRAW_TEXT = "Withdraw";
 		static string DEPOSIT_TEXT = "Deposit";
@@ -165,9 +165,7 @@ namespace Bankarama
 		private void LayoutTransactionHistory()
 		{
 			// Number of history rows that fit between the list top and the form bottom, using
-			// integer division so a partial row is dropped. TRANSACTION_PANEL_SIZE is never
-			// assigned here, so its Height is 0 unless set elsewhere, and this division would then
-			// throw.
+			// integer division so a partial row is dropped.
 			numDispTransactions = (FORM_HEIGHT - TRANSACTIONS_LOCATION.Y) / TRANSACTION_PANEL_SIZE.Height;
 			transactionPanels = new System.Windows.Forms.Panel[numDispTransactions];
 			timestampLabels = new System.Windows.Forms.Label[numDispTransactions];

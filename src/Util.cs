@@ -10,6 +10,7 @@ namespace Bankarama {
 	public class Util {
 		[DllImport("coredll.dll", SetLastError=true)]
 		public static extern bool SHGetSpecialFolderPath(int hwndOwner, StringBuilder lpszPath, int nFolder, bool fCreate);
+		public static int CSIDL_PERSONAL = 5;
 		
 		#region -=Class Methods=-
 		// Used by dynamic labels

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Bankarama;
+using Xunit;
+
+/// <summary>
+/// Drives the program's forms as a user does: keys and menu items go to the handlers that the
+/// forms wire them to, and each modal dialog that opens is answered by the next step given.
+/// </summary>
+static class Ui
+{
+	const BindingFlags ANY = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+	static Queue<Action<Form>> steps = new Queue<Action<Form>>();
+	static List<Form> answered = new List<Form>();
+	static List<string> unexpected = new List<string>();
+	static Timer timer;
+
+	/// <summary>
+	/// A new, empty HOME; returns the data folder that the program makes under it.
+	/// </summary>
+	public static string NewHome()
+	{
+		string home = Path.Combine(Path.GetTempPath(), "bankarama-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("HOME", home);
+		return AppDataDir.getAppDataDir(Form1.APP_NAME, true);
+	}
+
+	public static string Home { get { return Environment.GetEnvironmentVariable("HOME"); } }
+
+	/// <summary>
+	/// Saves an account with an initial balance, as New Account does.
+	/// </summary>
+	public static Account SaveAccount(string dataDir, string name, decimal balance)
+	{
+		Account account = new Account(name, dataDir);
+		account.SetInitialBalance(balance);
+		account.SaveExternal();
+		return account;
+	}
+
+	/// <summary>
+	/// Opens the main window on the accounts already saved under HOME.
+	/// </summary>
+	public static Form1 Start()
+	{
+		Form1 form1 = new Form1();
+		form1.Show();
+		return form1;
+	}
+
+	public static object Call(object target, string method, params object[] args)
+	{
+		try
+		{
+			return target.GetType().GetMethod(method, ANY).Invoke(target, args);
+		}
+		catch (TargetInvocationException e)
+		{
+			throw e.InnerException;
+		}
+	}
+
+	public static T Get<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, ANY).GetValue(target);
+	}
+
+	public static string Text(object form, string control)
+	{
+		return Get<Control>(form, control).Text;
+	}
+
+	/// <summary>
+	/// Selects a menu item or soft key by its Click handler.
+	/// </summary>
+	public static void Click(object form, string handler)
+	{
+		Call(form, handler, null, EventArgs.Empty);
+	}
+
+	public static void Key(object form, string handler, params Keys[] keys)
+	{
+		foreach (Keys key in keys)
+			Call(form, handler, null, new KeyEventArgs(key));
+	}
+
+	public static void Type(object form, string handler, string chars)
+	{
+		foreach (char c in chars)
+			Call(form, handler, null, new KeyPressEventArgs(c));
+	}
+
+	/// <summary>
+	/// Keys on the main screen go to its off-screen text box, which hands them to the form.
+	/// </summary>
+	public static void Key(Form1 form1, params Keys[] keys) { Key(form1, "phantomTextBox_KeyDown", keys); }
+	public static void Type(Form1 form1, string chars) { Type(form1, "phantomTextBox_KeyPress", chars); }
+
+	/// <summary>
+	/// The step that presses a message box's button; the box's text is kept in Messages.
+	/// </summary>
+	public static Action<Form> Button(string text)
+	{
+		return delegate(Form box)
+		{
+			Messages.Add(box.Text + ": " + Get<string>(box, "msgbox_text"));
+			foreach (Control c in box.Controls)
+				if (c is Button && c.Text == text)
+				{
+					((Button)c).PerformClick();
+					return;
+				}
+			throw new InvalidOperationException("no button " + text);
+		};
+	}
+
+	public static List<string> Messages = new List<string>();
+
+	/// <summary>
+	/// Answers the modal dialogs that open from now on, one step each, in order. A dialog with no
+	/// step left is closed and fails the test at Done.
+	/// </summary>
+	public static void Dialogs(params Action<Form>[] answers)
+	{
+		foreach (Action<Form> answer in answers)
+			steps.Enqueue(answer);
+		if (timer == null)
+		{
+			timer = new Timer();
+			timer.Interval = 20;
+			timer.Tick += new EventHandler(timer_Tick);
+		}
+		timer.Start();
+	}
+
+	static void timer_Tick(object sender, EventArgs e)
+	{
+		Form dialog = null;
+		foreach (Form f in Application.OpenForms)
+			if (f.Modal && f.Visible && !answered.Contains(f))
+				dialog = f;
+		if (dialog == null)
+			return;
+		answered.Add(dialog);
+		if (steps.Count == 0)
+		{
+			unexpected.Add(dialog.GetType().Name + " " + dialog.Text);
+			dialog.DialogResult = DialogResult.Cancel;
+			return;
+		}
+		steps.Dequeue()(dialog);
+	}
+
+	/// <summary>
+	/// Checks that every step was taken and no other dialog opened.
+	/// </summary>
+	public static void Done()
+	{
+		if (timer != null) timer.Stop();
+		int left = steps.Count;
+		steps.Clear();
+		answered.Clear();
+		string[] others = unexpected.ToArray();
+		unexpected.Clear();
+		Assert.Empty(others);
+		Assert.Equal(0, left);
+	}
+}

@@ -146,6 +146,7 @@ namespace Bankarama
 			this.quickDescCombo.Size = new System.Drawing.Size(Form1.FORM_WIDTH - 24, 23);
 			this.quickDescCombo.SelectedIndexChanged += new System.EventHandler(this.quickDescCombo_SelectedIndexChanged);
 			this.quickDescCombo.GotFocus += new System.EventHandler(this.quickDescCombo_GotFocus);
+			this.quickDescCombo.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TransactionDetailForm_KeyPress);
 			// 
 			// descriptionBox
 			// 
@@ -198,6 +199,7 @@ namespace Bankarama
 			this.amountBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.amountBox_KeyPress);
 			this.amountBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.amountBox_KeyDown);
 			this.amountBox.GotFocus += new System.EventHandler(this.amountBox_GotFocus);
+			this.amountBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.TransactionDetailForm_KeyPress);
 			// 
 			// panel1
 			// 

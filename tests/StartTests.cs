@@ -10,14 +10,14 @@ public class StartTests
 	{
 		Ui.NewHome();
 		Ui.Dialogs(
-			welcome => { Assert.Equal("Welcome to Bankarama!", Ui.Text(welcome, "welcomeLabel")); Ui.Click(welcome, "itemDone_Click"); },
+			welcome => { Assert.Equal("Welcome to Bankarama!", Ui.Text(welcome, "welcomeLabel")); Ui.Click(welcome, "itemDone"); },
 			newAccount =>
 			{
 				Ui.Get<TextBox>(newAccount, "nameBox").Text = "Checking";
-				Ui.Type(newAccount, "balanceBox_KeyPress", "12345");
-				Ui.Click(newAccount, "itemSave_Click");
+				Ui.Type(newAccount, "balanceBox", "12345");
+				Ui.Click(newAccount, "itemSave");
 			},
-			second => { Assert.Equal("Entering Transactions", Ui.Text(second, "welcomeLabel")); Ui.Click(second, "itemDone_Click"); });
+			second => { Assert.Equal("Entering Transactions", Ui.Text(second, "welcomeLabel")); Ui.Click(second, "itemDone"); });
 		Form1 form1 = Ui.Start();
 		Ui.Done();
 

@@ -18,6 +18,8 @@ static class Ui
 	static List<Form> answered = new List<Form>();
 	static List<string> unexpected = new List<string>();
 	static Timer timer;
+	static Exception failure;
+	static DateTime lastAnswer;
 
 	/// <summary>
 	/// A new, empty HOME; returns the data folder that the program makes under it.
@@ -41,6 +43,23 @@ static class Ui
 		account.SetInitialBalance(balance);
 		account.SaveExternal();
 		return account;
+	}
+
+	/// <summary>
+	/// The account as its file holds it now.
+	/// </summary>
+	public static Account Saved(string name)
+	{
+		return Account.LoadExternal(name, AppDataDir.getAppDataDir(Form1.APP_NAME, false));
+	}
+
+	/// <summary>
+	/// Opens the main window on a new HOME that holds one account, Checking.
+	/// </summary>
+	public static Form1 StartWith(decimal balance)
+	{
+		SaveAccount(NewHome(), "Checking", balance);
+		return Start();
 	}
 
 	/// <summary>
@@ -76,30 +95,43 @@ static class Ui
 	}
 
 	/// <summary>
-	/// Selects a menu item or soft key by its Click handler.
+	/// Selects a menu item or soft key.
 	/// </summary>
-	public static void Click(object form, string handler)
+	public static void Click(object form, string item)
 	{
-		Call(form, handler, null, EventArgs.Empty);
+		Get<MenuItem>(form, item).PerformClick();
 	}
 
-	public static void Key(object form, string handler, params Keys[] keys)
+	/// <summary>
+	/// Keys go to the named control, or to the form itself where control is null.
+	/// </summary>
+	static Control Target(object form, string control)
+	{
+		return control == null ? (Control)form : Get<Control>(form, control);
+	}
+
+	public static void Key(object form, string control, params Keys[] keys)
 	{
 		foreach (Keys key in keys)
-			Call(form, handler, null, new KeyEventArgs(key));
+			Call(Target(form, control), "OnKeyDown", new KeyEventArgs(key));
 	}
 
-	public static void Type(object form, string handler, string chars)
+	public static void KeyUp(object form, string control, Keys key)
+	{
+		Call(Target(form, control), "OnKeyUp", new KeyEventArgs(key));
+	}
+
+	public static void Type(object form, string control, string chars)
 	{
 		foreach (char c in chars)
-			Call(form, handler, null, new KeyPressEventArgs(c));
+			Call(Target(form, control), "OnKeyPress", new KeyPressEventArgs(c));
 	}
 
 	/// <summary>
 	/// Keys on the main screen go to its off-screen text box, which hands them to the form.
 	/// </summary>
-	public static void Key(Form1 form1, params Keys[] keys) { Key(form1, "phantomTextBox_KeyDown", keys); }
-	public static void Type(Form1 form1, string chars) { Type(form1, "phantomTextBox_KeyPress", chars); }
+	public static void Key(Form1 form1, params Keys[] keys) { Key(form1, "phantomTextBox", keys); }
+	public static void Type(Form1 form1, string chars) { Type(form1, "phantomTextBox", chars); }
 
 	/// <summary>
 	/// The step that presses a message box's button; the box's text is kept in Messages.
@@ -141,19 +173,35 @@ static class Ui
 	static void timer_Tick(object sender, EventArgs e)
 	{
 		Form dialog = null;
-		foreach (Form f in Application.OpenForms)
+		foreach (Form f in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
 			if (f.Modal && f.Visible && !answered.Contains(f))
 				dialog = f;
+			else if (f.Modal && f.Visible && DateTime.Now > lastAnswer.AddSeconds(10))
+			{
+				// A step that should have closed its dialog did not.
+				failure = failure ?? new InvalidOperationException(f.GetType().Name + " stayed open");
+				f.DialogResult = DialogResult.Cancel;
+			}
 		if (dialog == null)
 			return;
 		answered.Add(dialog);
+		lastAnswer = DateTime.Now;
 		if (steps.Count == 0)
 		{
 			unexpected.Add(dialog.GetType().Name + " " + dialog.Text);
 			dialog.DialogResult = DialogResult.Cancel;
 			return;
 		}
-		steps.Dequeue()(dialog);
+		try
+		{
+			steps.Dequeue()(dialog);
+		}
+		catch (Exception ex)
+		{
+			// A failed step closes its dialog, so the test goes on to fail at Done.
+			failure = failure ?? ex;
+			dialog.DialogResult = DialogResult.Cancel;
+		}
 	}
 
 	/// <summary>
@@ -167,6 +215,10 @@ static class Ui
 		answered.Clear();
 		string[] others = unexpected.ToArray();
 		unexpected.Clear();
+		Exception failed = failure;
+		failure = null;
+		if (failed != null)
+			throw failed;
 		Assert.Empty(others);
 		Assert.Equal(0, left);
 	}

@@ -27,10 +27,10 @@ public class EditAccountForm : System.Windows.Forms.Form
     protected bool newaccount;
     
     /// <summary>
-    /// These are added to Path.InvalidPathChars, which does not include them but they cannot appear
-    /// in a file name.
+    /// These are added to Path.InvalidPathChars, which does not include them (under Mono it holds
+    /// none of " < > | either) but they cannot appear in a file name.
     /// </summary>
-    static private char[] MORE_INVALID_CHARS = new char[] {'?', '*', ':', @"\"[0], '/'};
+    static private char[] MORE_INVALID_CHARS = new char[] {'?', '*', ':', @"\"[0], '/', '"', '<', '>', '|'};
     
     private bool balanceBoxBeenEdited = false;
     
@@ -398,13 +398,15 @@ public class EditAccountForm : System.Windows.Forms.Form
         }
 
         // Only new accounts check for an existing file, because a new name could match an account
-        // already saved there.
-        if (newaccount && !Util.ConfirmOverwrite(account.FilePath))
-            return;
+        // already saved there. An edited account has its new name from Rename, which asks itself.
+        if (newaccount)
+        {
+            account.Name = nameBox.Text;
+            if (!Util.ConfirmOverwrite(account.FilePath))
+                return;
+        }
 
         // Save the account
-        account.Name = nameBox.Text;
-
         try
         {
             account.SaveExternal();

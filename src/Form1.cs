@@ -298,6 +298,7 @@ namespace Bankarama
 			this.itemMenu.MenuItems.Add(this.itemManageAccounts);
 			this.itemMenu.MenuItems.Add(this.itemNewAccount);
 			this.itemMenu.MenuItems.Add(this.itemHelp);
+			this.itemMenu.MenuItems.Add(this.itemExit);
 
 			// Secondary transaction menu
 			this.itemSecondaryTransact.Text = "Deposit";

@@ -147,7 +147,7 @@ static class Ui
 					((Button)c).PerformClick();
 					return;
 				}
-			throw new InvalidOperationException("no button " + text);
+			throw new InvalidOperationException("no button " + text + " in " + box.Text);
 		};
 	}
 
@@ -161,12 +161,12 @@ static class Ui
 	{
 		foreach (Action<Form> answer in answers)
 			steps.Enqueue(answer);
-		if (timer == null)
-		{
-			timer = new Timer();
-			timer.Interval = 20;
-			timer.Tick += new EventHandler(timer_Tick);
-		}
+		// A timer ticks on the thread that starts it, which is this test's.
+		if (timer != null)
+			timer.Dispose();
+		timer = new Timer();
+		timer.Interval = 20;
+		timer.Tick += new EventHandler(timer_Tick);
 		timer.Start();
 	}
 
@@ -192,16 +192,22 @@ static class Ui
 			dialog.DialogResult = DialogResult.Cancel;
 			return;
 		}
-		try
+		// The step runs from the dialog's message loop rather than inside this tick, so that a
+		// dialog it opens in turn is answered too.
+		Action<Form> step = steps.Dequeue();
+		dialog.BeginInvoke((MethodInvoker)delegate
 		{
-			steps.Dequeue()(dialog);
-		}
-		catch (Exception ex)
-		{
-			// A failed step closes its dialog, so the test goes on to fail at Done.
-			failure = failure ?? ex;
-			dialog.DialogResult = DialogResult.Cancel;
-		}
+			try
+			{
+				step(dialog);
+			}
+			catch (Exception ex)
+			{
+				// A failed step closes its dialog, so the test goes on to fail at Done.
+				failure = failure ?? ex;
+				dialog.DialogResult = DialogResult.Cancel;
+			}
+		});
 	}
 
 	/// <summary>

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Bankarama;
+using Xunit;
+
+public class AccountTests
+{
+	static Action<Form> Fill(string name, string balanceKeys, int currency, bool describe)
+	{
+		return form =>
+		{
+			Ui.Get<TextBox>(form, "nameBox").Text = name;
+			Ui.Type(form, "balanceBox", balanceKeys);
+			Ui.Get<ComboBox>(form, "currencyComboBox").SelectedIndex = currency;
+			Ui.Get<CheckBox>(form, "promptEveryCb").Checked = describe;
+			Ui.Click(form, "itemSave");
+		};
+	}
+
+	[Fact]
+	public void NewAccountIsSavedAndShown()
+	{
+		Form1 form1 = Ui.StartWith(100);
+		Ui.Dialogs(Fill("Savings", "250000", 2, true));
+		Ui.Click(form1, "itemNewAccount");
+		Ui.Done();
+
+		Account saved = Ui.Saved("Savings");
+		Assert.Equal(2500m, saved.Balance);
+		Assert.Equal("£", saved.CurrencySymbol);
+		Assert.True(saved.PromptEveryTransaction);
+		Assert.Equal("Savings", Ui.Text(form1, "accountNameLabel"));
+		Assert.Equal("£ 2,500.00", Ui.Text(form1, "balanceLabel"));
+		Assert.Equal(2, Ui.Get<MenuItem>(form1, "itemAccounts").MenuItems.Count);
+		form1.Dispose();
+	}
+
+	[Fact]
+	public void NewAccountRefusesBadNames()
+	{
+		Form1 form1 = Ui.StartWith(100);
+		Ui.Messages.Clear();
+		Ui.Dialogs(form =>
+		{
+			foreach (string name in new string[] { " ", ".hidden", "a/b", "a:b", "a*b", "a?b", "a\"b", "a<b", "a|b", "a\\b" })
+			{
+				Ui.Get<TextBox>(form, "nameBox").Text = name;
+				Ui.Click(form, "itemSave");
+			}
+			Ui.Click(form, "itemCancel");
+		}, Ui.Button("OK"), Ui.Button("OK"), Ui.Button("OK"), Ui.Button("OK"), Ui.Button("OK"),
+			Ui.Button("OK"), Ui.Button("OK"), Ui.Button("OK"), Ui.Button("OK"), Ui.Button("OK"));
+		Ui.Click(form1, "itemNewAccount");
+		Ui.Done();
+
+		Assert.Equal("Save Account: Please enter an account name.", Ui.Messages[0]);
+		Assert.Equal("Account Name: The account name may not begin with a period (.)", Ui.Messages[1]);
+		for (int i = 2; i < 10; i++)
+			Assert.StartsWith("Account Name: A file name cannot contain", Ui.Messages[i]);
+		Assert.Single(Directory.GetFiles(Path.Combine(Ui.Home, "Application Data", "Bankarama"), "*.bank"));
+		form1.Dispose();
+	}
+
+	[Fact]
+	public void ExistingAccountIsReplacedOnlyWhenConfirmed()
+	{
+		Form1 form1 = Ui.StartWith(100);
+		Ui.Messages.Clear();
+		Ui.Dialogs(form => { Fill("Checking", "500", 0, false)(form); Ui.Click(form, "itemCancel"); }, Ui.Button("No"));
+		Ui.Click(form1, "itemNewAccount");
+		Ui.Done();
+		Assert.Contains("Checking.bank already exists", Ui.Messages[0]);
+		Assert.Equal(100m, Ui.Saved("Checking").Balance);
+
+		Ui.Dialogs(Fill("Checking", "500", 0, false), Ui.Button("Yes"));
+		Ui.Click(form1, "itemNewAccount");
+		Ui.Done();
+		Assert.Equal(5m, Ui.Saved("Checking").Balance);
+		Assert.Equal("$ 5.00", Ui.Text(form1, "balanceLabel"));
+		form1.Dispose();
+	}
+
+	[Fact]
+	public void AccountsMenuOpensAnAccountThatTheNextStartOpensToo()
+	{
+		string dataDir = Ui.NewHome();
+		Ui.SaveAccount(dataDir, "Checking", 100);
+		Ui.SaveAccount(dataDir, "Savings", 200);
+		Form1 form1 = Ui.Start();
+		MenuItem accounts = Ui.Get<MenuItem>(form1, "itemAccounts");
+		Assert.Equal(2, accounts.MenuItems.Count);
+		foreach (MenuItem item in accounts.MenuItems)
+			if (item.Text == "Savings")
+				item.PerformClick();
+		Assert.Equal("Savings", Ui.Text(form1, "accountNameLabel"));
+		Assert.Equal("$ 200.00", Ui.Text(form1, "balanceLabel"));
+		form1.Dispose();
+
+		form1 = Ui.Start();
+		Assert.Equal("Savings", Ui.Text(form1, "accountNameLabel"));
+		form1.Dispose();
+	}
+}

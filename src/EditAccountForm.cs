@@ -360,6 +360,16 @@ public class EditAccountForm : System.Windows.Forms.Form
             }
         }
 
+        // Only new accounts check for an existing file, because a new name could match an account
+        // already saved there. An edited account has its new name from Rename, which asks itself.
+        // This comes before any change to the account, so a declined overwrite leaves it as it was.
+        if (newaccount)
+        {
+            account.Name = nameBox.Text;
+            if (!Util.ConfirmOverwrite(account.FilePath))
+                return;
+        }
+
         // Clear transaction log if desired
         if (clearHistoryCb.Checked)
         {
@@ -395,15 +405,6 @@ public class EditAccountForm : System.Windows.Forms.Form
                 nameBox.Text = account.Name;
                 return;
             }
-        }
-
-        // Only new accounts check for an existing file, because a new name could match an account
-        // already saved there. An edited account has its new name from Rename, which asks itself.
-        if (newaccount)
-        {
-            account.Name = nameBox.Text;
-            if (!Util.ConfirmOverwrite(account.FilePath))
-                return;
         }
 
         // Save the account

@@ -67,11 +67,15 @@ public class AccountTests
 	{
 		Form1 form1 = Ui.StartWith(100);
 		Ui.Messages.Clear();
-		Ui.Dialogs(form => { Fill("Checking", "500", 0, false)(form); Ui.Click(form, "itemCancel"); }, Ui.Button("No"));
+		Ui.Dialogs(form => { Fill("Checking", "", 0, false)(form); Fill("Cash", "4000", 0, false)(form); }, Ui.Button("No"));
 		Ui.Click(form1, "itemNewAccount");
 		Ui.Done();
 		Assert.Contains("Checking.bank already exists", Ui.Messages[0]);
 		Assert.Equal(100m, Ui.Saved("Checking").Balance);
+		// The declined name left no Initial Balance row behind in the account saved next.
+		Account cash = Ui.Saved("Cash");
+		Assert.Equal(1, cash.TransactionCount);
+		Assert.Equal(40m, cash.GetTransaction(0).Amount);
 
 		Ui.Dialogs(Fill("Checking", "500", 0, false), Ui.Button("Yes"));
 		Ui.Click(form1, "itemNewAccount");

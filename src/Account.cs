@@ -155,9 +155,12 @@ public class Account
 	{
 		String newFilePath = getFullFilePath(newname, path);
 		// The file is moved and the name changed only when overwrite is confirmed; otherwise
-		// nothing changes.
+		// nothing changes. File.Move replaces no file, so a confirmed one is deleted first,
+		// unless only the case differs, where it can be this account's own file.
 		if (Util.ConfirmOverwrite(newFilePath))
 		{
+			if (String.Compare(newFilePath, FilePath, true) != 0)
+				File.Delete(newFilePath);
 			File.Move(FilePath, newFilePath);
 			Name = newname;
 		}
@@ -201,8 +204,9 @@ public class Account
 
 				// A third line longer than one character is taken as the first transaction of a
 				// file with no currency line; the second line then held the prompt flag, so it is
-				// moved there and currency falls back to 0.
-				if (t.Length > 1)
+				// moved there and currency falls back to 0. Such a file with no transactions has
+				// no third line at all.
+				if (t == null || t.Length > 1)
 				{
 					// if Length were 1, this WOULD be original account file format
 					account.promptEveryTransaction = account.currency == 1;
@@ -230,6 +234,7 @@ public class Account
 				// something got corrupted
 				// inform the user of the error
 				// and return a small string the error.
+				sr.Close();
 				throw new FileNotFoundException("Failed to open " + filePath);
 							
 			}

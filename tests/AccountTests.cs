@@ -91,9 +91,15 @@ public class AccountTests
 		string dataDir = Ui.NewHome();
 		Ui.SaveAccount(dataDir, "Checking", 100);
 		Ui.SaveAccount(dataDir, "Savings", 200);
+		// An old file: the prompt flag on the second line, and no transactions yet.
+		File.WriteAllText(Path.Combine(dataDir, "Old.bank"), "12.34\r\n1\r\n");
 		Form1 form1 = Ui.Start();
 		MenuItem accounts = Ui.Get<MenuItem>(form1, "itemAccounts");
-		Assert.Equal(2, accounts.MenuItems.Count);
+		Assert.Equal(3, accounts.MenuItems.Count);
+		foreach (MenuItem item in accounts.MenuItems)
+			if (item.Text == "Old")
+				item.PerformClick();
+		Assert.Equal("$ 12.34", Ui.Text(form1, "balanceLabel"));
 		foreach (MenuItem item in accounts.MenuItems)
 			if (item.Text == "Savings")
 				item.PerformClick();

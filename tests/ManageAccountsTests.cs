@@ -107,19 +107,23 @@ public class ManageAccountsTests
 		Assert.Equal("Main", Ui.Text(form1, "accountNameLabel"));
 		Assert.Equal("€ " + balance.ToString("N"), Ui.Text(form1, "balanceLabel"));
 
-		// A rename onto an existing account that is not confirmed leaves that account alone.
+		// A rename onto an existing account replaces that account only when confirmed.
 		string other = balance == 98 ? "Savings" : "Checking";
-		Ui.Dialogs(manage => Ui.Type(manage, null, DigitOf(manage, other)),
-			edit =>
-			{
-				Ui.Get<TextBox>(edit, "nameBox").Text = "Main";
-				Ui.Click(edit, "itemSave");
-			},
-			Ui.Button("No"));
-		Ui.Click(form1, "itemManageAccounts");
-		Ui.Done();
-		Assert.Equal(balance, Ui.Saved("Main").Balance);
-		Assert.True(File.Exists(Path.Combine(Ui.Home, "Application Data", "Bankarama", other + ".bank")));
+		decimal otherBalance = Ui.Saved(other).Balance;
+		foreach (string answer in new string[] { "No", "Yes" })
+		{
+			Ui.Dialogs(manage => Ui.Type(manage, null, DigitOf(manage, other)),
+				edit =>
+				{
+					Ui.Get<TextBox>(edit, "nameBox").Text = "Main";
+					Ui.Click(edit, "itemSave");
+				},
+				Ui.Button(answer));
+			Ui.Click(form1, "itemManageAccounts");
+			Ui.Done();
+			Assert.Equal(answer == "No" ? balance : otherBalance, Ui.Saved("Main").Balance);
+			Assert.Equal(answer == "No", File.Exists(Path.Combine(Ui.Home, "Application Data", "Bankarama", other + ".bank")));
+		}
 		form1.Dispose();
 	}
 

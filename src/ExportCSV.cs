@@ -17,17 +17,16 @@ namespace Bankarama
 			// The array fills from the newest entry, so trans[0] is the latest and the last
 			// element the oldest.
 			Transaction[] trans = account.GetTransactions(account.TransactionCount,0);
-			// Fails on an account with no transactions or if any slot is null, as with an empty
+			// The oldest entry gives the start and the newest the end; an account with no
+			// transactions gives today for both. Fails if any slot is null, as with an empty
 			// stored entry.
-			DateTime startTime = trans[0].When;
-			DateTime endTime = trans[trans.Length-1].When;
+			DateTime startTime = (trans.Length > 0) ? trans[trans.Length-1].When : DateTime.Now;
+			DateTime endTime = (trans.Length > 0) ? trans[0].When : startTime;
 			
 			// create CSV input
 			StringBuilder sb = new StringBuilder();
 			sb.Append("\"Account Name: ").Append(account.Name).Append("\"\n");
 			sb.Append("\"Current Balance: ").Append(account.BalanceToString()).Append("\"\n");
-			// Start Date comes from the newest entry and End Date from the oldest, because of the
-			// list order.
 			sb.Append("\"Start Date: ").Append(startTime.ToShortDateString()).Append("\"\n");
 			sb.Append("\"End Date: ").Append(endTime.ToShortDateString()).Append("\"\n");
 			sb.Append("\"Date Posted\",");
@@ -37,10 +36,10 @@ namespace Bankarama
 			for (int j = 0; j < trans.Length; j++)
 			{
 				Transaction t = (Transaction)trans[j];
-				// Each field is quoted, but quotes inside descriptions are not escaped.
+				// Each field is quoted, and a quote inside a description is doubled.
 				sb.Append("\"").Append(t.When.ToShortDateString()).Append("\",");
 				sb.Append("\"").Append(t.TransactionType.ToUpper()).Append("\",");
-				sb.Append("\"").Append(t.Description).Append("\",");
+				sb.Append("\"").Append(t.Description.Replace("\"", "\"\"")).Append("\",");
 				sb.Append("\"").Append(t.Amount).Append("\"\n");
 			}
 			

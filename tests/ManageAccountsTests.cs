@@ -168,13 +168,20 @@ public class ManageAccountsTests
 		t.Description = "Coffee";
 		account.Transact(t);
 		account.SaveExternal();
+		File.WriteAllText(Path.Combine(Ui.Home, "Application Data", "Bankarama", "Empty.bank"), "0\n0\n0\n");
 		Form1 form1 = Ui.Start();
 		Ui.Messages.Clear();
 		Ui.Dialogs(manage =>
 		{
-			Ui.Click(manage, "itemExportCSV");
+			foreach (string row in new string[] { "1 Checking", "1 Empty" })
+			{
+				Ui.Key(manage, null, Keys.Up);
+				if (Rows(manage)[0] != row)
+					Ui.Key(manage, null, Keys.Down);
+				Ui.Click(manage, "itemExportCSV");
+			}
 			Ui.Click(manage, "itemDone");
-		}, Ui.Button("OK"));
+		}, Ui.Button("OK"), Ui.Button("OK"));
 		Ui.Click(form1, "itemManageAccounts");
 		Ui.Done();
 
@@ -188,6 +195,9 @@ public class ManageAccountsTests
 		Assert.Equal("\"" + DateTime.Now.ToShortDateString() + "\",\"DEBIT\",\"Coffee\",\"-2.5\"", lines[5]);
 		Assert.EndsWith("\"CREDIT\",\"Initial Balance\",\"100\"", lines[6]);
 		Assert.Equal(7, lines.Length);
+		// An account with no transactions gives the header alone.
+		lines = File.ReadAllText(Path.Combine(folder, "Empty " + DateTime.Now.ToString("yyyyMMdd") + ".csv")).TrimEnd('\n').Split('\n');
+		Assert.Equal(5, lines.Length);
 		form1.Dispose();
 	}
 }

@@ -63,7 +63,7 @@ namespace Bankarama
 			string[] files = Directory.GetFiles(dataDir, "*" + Account.EXTENSION);
 			accountCount = files.Length;
 			// This is zero or more as long as pageNum never runs past the last page, and the Down
-			// key guard enforces that.
+			// key guard and Delete enforce that.
 			int panelsLeft = accountCount - fileIndex;
 
 			// Account labels
@@ -261,8 +261,11 @@ namespace Bankarama
 
 		private void itemExportCSV_Click(object sender, EventArgs e)
 		{
-			// With no accounts, GetAccount returns null here.
-			DoExport(new ExportCSV(GetAccount(currentIndex)));
+			// With no accounts, or one that fails to load, GetAccount returns null and nothing is
+			// exported.
+			Account account = GetAccount(currentIndex);
+			if (account != null)
+				DoExport(new ExportCSV(account));
 		}
 
 		private void DoExport(ExportAccount exporter)
@@ -514,6 +517,9 @@ namespace Bankarama
 				try 
 				{
 					Account.Delete(name, dataDir);
+					// The only account on the last page takes that page with it.
+					if (pageNum > 0 && panelCount == 1)
+						pageNum--;
 				}
 				catch (Exception)
 				{

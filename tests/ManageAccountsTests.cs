@@ -56,10 +56,14 @@ public class ManageAccountsTests
 			Ui.Key(manage, null, Keys.Up);
 			Assert.Equal("Manage Accounts [1]", Ui.Text(manage, "actionLabel"));
 			Assert.Equal(Style.LIST_BG_SELECTED, Highlight(manage, 11));
+			// Deleting the only account on the last page goes back to the page before.
+			Ui.Key(manage, null, Keys.Down);
+			Ui.Click(manage, "itemDelete");
+			Assert.Equal(12, Rows(manage).Length);
 			third = Rows(manage)[2].Substring(2);
 			Ui.Type(manage, null, "3");
 			Ui.Click(manage, "itemDone");
-		},
+		}, Ui.Button("OK"),
 		edit =>
 		{
 			Assert.Equal(third, Ui.Text(edit, "nameBox"));
@@ -141,10 +145,13 @@ public class ManageAccountsTests
 			Ui.Click(manage, "itemDelete");
 			Ui.Click(manage, "itemDelete");
 			Assert.Equal(new string[] { "1 " + Ui.Get<Account>(manage, "currentAccount").Name }, Rows(manage));
+			// With no accounts left, Export has nothing to write.
+			Ui.Click(manage, "itemDelete");
+			Ui.Click(manage, "itemExportCSV");
 			Ui.Click(manage, "itemNew");
-			Assert.Equal(2, Rows(manage).Length);
+			Assert.Single(Rows(manage));
 			Ui.Click(manage, "itemDone");
-		}, Ui.Button("Cancel"), Ui.Button("OK"),
+		}, Ui.Button("Cancel"), Ui.Button("OK"), Ui.Button("OK"),
 			edit =>
 			{
 				Ui.Get<TextBox>(edit, "nameBox").Text = "Travel";
@@ -156,7 +163,7 @@ public class ManageAccountsTests
 		Assert.Equal("Delete Account: Delete " + current + "?", Ui.Messages[0]);
 		Assert.False(File.Exists(Path.Combine(Ui.Home, "Application Data", "Bankarama", current + ".bank")));
 		Assert.Equal("Travel", Ui.Text(form1, "accountNameLabel"));
-		Assert.Equal(2, Ui.Get<MenuItem>(form1, "itemAccounts").MenuItems.Count);
+		Assert.Single(Ui.Get<MenuItem>(form1, "itemAccounts").MenuItems);
 		form1.Dispose();
 	}
 

@@ -10,10 +10,11 @@ namespace Bankarama {
 		#region -=Class Members=-
 		/// <summary>
 		/// Items still matching every key pressed so far; matchAt is how many characters of each
-		/// item have been matched.
+		/// item have been matched, and skipped holds the unmatched spaces passed over in each.
 		/// </summary>
 		protected ArrayList matchingItems;
 		protected int matchAt = 0;
+		protected Hashtable skipped = new Hashtable();
 		#endregion
 
 		public MatchComboBox() {
@@ -26,10 +27,12 @@ namespace Bankarama {
 		#region -=Control event-driven=-
         /// <summary>
         /// Rebuilds the candidates on focus, since Items may have changed while the control was not
-        /// focused.
+        /// focused, and matching starts again from the first character.
         /// </summary>
         protected void MatchComboBox_GotFocus(object sender, EventArgs e) {
             matchingItems = new ArrayList(Items);
+            matchAt = 0;
+            skipped.Clear();
         }
 		protected void MatchComboBox_KeyUp(object sender, KeyEventArgs e) {
 			Keys key = e.KeyData;
@@ -75,9 +78,10 @@ namespace Bankarama {
 			return false;
 		}
         protected void ResetMatching() {
-            this.SelectedIndex = 0;
+            this.SelectedIndex = ( Items.Count > 0 ) ? 0 : -1;
 			matchingItems = new ArrayList( Items );
 			matchAt = 0;
+			skipped.Clear();
         }
 		/// <summary>
 		/// Narrows the list by one phone key. The key "2" matches '2', 'A', 'B' or 'C' at position
@@ -139,8 +143,15 @@ namespace Bankarama {
 			outlist = new ArrayList( max );
 			for ( i = 0; i < max; i++ ) {
 				string item = (string)matchingItems[i];
-                if ( item != null && IsMatch( (string)item, newChar.ToCharArray(), matchAt ) ) {
+				int at = matchAt;
+				if ( item != null && skipped.Contains( item ) )
+					at += (int)skipped[item];
+                if ( item != null && IsMatch( (string)item, newChar.ToCharArray(), at ) ) {
 					outlist.Add( item );
+					// A space that IsMatch passed over is counted, so this item's next key is
+					// compared after the character this one matched.
+					while ( newChar.IndexOf( char.ToUpper( item[at] ) ) < 0 )
+						skipped[item] = ++at - matchAt;
 				}
 			}
             // When a key matches nothing, matching starts over from the full list instead of

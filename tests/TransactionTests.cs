@@ -71,6 +71,13 @@ public class TransactionTests
 			Assert.Equal("ATM", combo.SelectedItem);
 			Ui.KeyUp(detail, "quickDescCombo", Keys.D2);
 			Assert.Equal("Accountant", combo.SelectedItem);
+			// Leaving the list and coming back starts over; a key may pass a space.
+			Ui.Call(combo, "OnGotFocus", EventArgs.Empty);
+			Ui.KeyUp(detail, "quickDescCombo", Keys.D2);
+			Assert.Equal("ATM", combo.SelectedItem);
+			foreach (Keys key in new Keys[] { Keys.D8, Keys.D8, Keys.D6, Keys.D7, Keys.D3 })
+				Ui.KeyUp(detail, "quickDescCombo", key);
+			Assert.Equal("Auto Repair", combo.SelectedItem);
 			// A typed description wins over the list.
 			Ui.Key(detail, "descriptionBox", Keys.R);
 			Ui.Get<TextBox>(detail, "descriptionBox").Text = "Rent check";

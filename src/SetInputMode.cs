@@ -33,9 +33,10 @@ namespace Bankarama
 		public static void Set(Control c, int mode)
 		{
 			// Capturing the mouse lets GetCapture return the control's window handle without a
-			// Handle property.
+			// Handle property; it is released at once, so later taps reach their own targets.
 			c.Capture = true;
 			int hWnd = GetCapture();
+			c.Capture = false;
 			// The input mode message goes to the first child window of the captured window.
 			int childHWnd = GetWindow(hWnd, GW_CHILD);
 			// EM_SETINPUTMODE takes the mode in lParam, and the EIMMF flags can be OR-ed into it.

@@ -22,7 +22,13 @@ public class AccountTests
 	public void NewAccountIsSavedAndShown()
 	{
 		Form1 form1 = Ui.StartWith(100);
-		Ui.Dialogs(Fill("Savings", "250000", 2, true));
+		Ui.Dialogs(form =>
+		{
+			// The name box sets its input mode on focus and leaves the mouse free for other taps.
+			Ui.Call(Ui.Get<TextBox>(form, "nameBox"), "OnGotFocus", EventArgs.Empty);
+			Assert.False(Ui.Get<TextBox>(form, "nameBox").Capture);
+			Fill("Savings", "250000", 2, true)(form);
+		});
 		Ui.Click(form1, "itemNewAccount");
 		Ui.Done();
 

@@ -560,9 +560,14 @@ namespace Bankarama
 							Transaction t = account.GetTransaction(index);
 							t.Cleared = !t.Cleared;
 							account.UpdateTransaction(t, index);
-							// Unlike the other save paths, this save has no try/catch, so a failed
-							// write propagates out of the key handler.
-							account.SaveExternal();
+							try
+							{
+								account.SaveExternal();
+							}
+							catch(Exception)
+							{
+								ExceptionHandlers.HandleSaveAccountException();
+							}
 							DisplayTransactions();
 							e.Handled = true;
 						}

@@ -420,8 +420,9 @@ namespace Bankarama
 			EditAccountForm editAccountForm = new EditAccountForm(account);
 			if (editAccountForm.ShowDialog() == DialogResult.OK)
 			{
-				// Keep track of modified current account
-				if (isCurrent)
+				// Keep track of modified current account, or of the one that replaced it by taking
+				// its name
+				if (isCurrent || (currentAccount != null && editAccountForm.Account.Name.Equals(currentAccount.Name)))
 				{
 					// The edited object replaces the caller's current account so the caller sees
 					// the changes.

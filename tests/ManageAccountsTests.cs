@@ -126,6 +126,7 @@ public class ManageAccountsTests
 			Ui.Click(form1, "itemManageAccounts");
 			Ui.Done();
 			Assert.Equal(answer == "No" ? balance : otherBalance, Ui.Saved("Main").Balance);
+			Assert.EndsWith(" " + Ui.Saved("Main").BalanceToString(), Ui.Text(form1, "balanceLabel"));
 			Assert.Equal(answer == "No", File.Exists(Path.Combine(Ui.Home, "Application Data", "Bankarama", other + ".bank")));
 		}
 		form1.Dispose();

@@ -63,7 +63,7 @@ namespace Bankarama
 			string[] files = Directory.GetFiles(dataDir, "*" + Account.EXTENSION);
 			accountCount = files.Length;
 			// This is zero or more as long as pageNum never runs past the last page, and the Down
-			// key guard and Delete enforce that.
+			// key guard enforces that.
 			int panelsLeft = accountCount - fileIndex;
 
 			// Account labels

@@ -14,18 +14,18 @@ namespace Bankarama
 		private System.Windows.Forms.Label inputAmtLabel;
 		private System.Windows.Forms.MainMenu mainMenu1;
 
-		public static int FORM_WIDTH = Style.ATV_P4C29 ? 176 : 219;
-		public static int FORM_HEIGHT = Style.ATV_P4C15 ? 202 : 288;
-		public static int QHEIGHT = Style.ATV_P3C1 ? 5 : 0;
+		public static int FORM_WIDTH = Style.SMALL_SCREEN ? 176 : 219;
+		public static int FORM_HEIGHT = Style.SHORT_SCREEN ? 202 : 288;
+		public static int QHEIGHT = Style.TALL_CAPTIONS ? 5 : 0;
 		public static bool TRIAL_VERSION = true;
 		public static int TRIAL_LIMIT = 100;
 
-		static Point TRANSACTIONS_LOCATION = Style.ATV_P4C29 ? new Point(0, 115) : new Point(4, 135);
-		static Size TRANSACTION_PANEL_SIZE = Style.ATV_P4C29 ? new Size(176, 17) : new Size(215, 21);
-		static Point TIMESTAMP_LABEL_LOCATION = Style.ATV_P4C29 ? new Point(4, 2) : new Point(4, 3);
-		static Size TIMESTAMP_LABEL_SIZE = Style.ATV_P4C29 ? new Size(42, 13) : new Size(46, 17);
+		static Point TRANSACTIONS_LOCATION = Style.SMALL_SCREEN ? new Point(0, 115) : new Point(4, 135);
+		static Size TRANSACTION_PANEL_SIZE = Style.SMALL_SCREEN ? new Size(176, 17) : new Size(215, 21);
+		static Point TIMESTAMP_LABEL_LOCATION = Style.SMALL_SCREEN ? new Point(4, 2) : new Point(4, 3);
+		static Size TIMESTAMP_LABEL_SIZE = Style.SMALL_SCREEN ? new Size(42, 13) : new Size(46, 17);
 
-		static int PROMPT_LABEL_Y_OFFSET = Style.ATV_P4C29 ? 26 : 23;
+		static int PROMPT_LABEL_Y_OFFSET = Style.SMALL_SCREEN ? 26 : 23;
 
 		public static string APP_NAME = "Bankarama";
 		static string PREF_FILENAME = "Bankarama.pref";

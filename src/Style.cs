@@ -11,9 +11,9 @@ namespace Bankarama
 
 		// Screen profile: the small layout (176 x 202) or the larger one (219 x 288), and taller
 		// captions (QHEIGHT) for fonts that need them
-		public static bool ATV_P4C29					= false;
-		public static bool ATV_P4C15					= false;
-		public static bool ATV_P3C1						= true;
+		public static bool SMALL_SCREEN					= false;
+		public static bool SHORT_SCREEN					= false;
+		public static bool TALL_CAPTIONS				= true;
 
 		// this allows us to have one palce to set all the colors
 		public static Color POS_COLOR						= Color.ForestGreen;

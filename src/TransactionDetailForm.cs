@@ -85,11 +85,11 @@ namespace Bankarama
 
 			// Add quick descriptions...Withdrawal, Deposit or Adjust
 			if( transaction.IsAdjust )
-				list = quickDescriptions.GetDescriptions( 2 );
+				list = quickDescriptions.GetDescriptions( QuickDescriptions.ADJUSTMENT );
 			else if( transaction.IsDeposit )
-				list = quickDescriptions.GetDescriptions( 1 );
+				list = quickDescriptions.GetDescriptions( QuickDescriptions.DEPOSIT );
 			else
-				list = quickDescriptions.GetDescriptions( 0 );
+				list = quickDescriptions.GetDescriptions( QuickDescriptions.WITHDRAWAL );
 
 			int count = list.Count;
 			for( int i = 0; i < count; i++ ) 
@@ -305,11 +305,10 @@ namespace Bankarama
 
 			if( description != String.Empty )
 			{
-				// These type codes must match the ones BuildQuickDescCombo uses: 0 withdrawal, 1
-				// deposit, 2 adjustment.
-				int type=0;
-				if( transaction.IsDeposit ) type = 1;
-				if( transaction.IsAdjust ) type = 2;
+				// These type codes must match the ones BuildQuickDescCombo uses.
+				int type=QuickDescriptions.WITHDRAWAL;
+				if( transaction.IsDeposit ) type = QuickDescriptions.DEPOSIT;
+				if( transaction.IsAdjust ) type = QuickDescriptions.ADJUSTMENT;
 				quickDescriptions.AddDescription( type, description );
 				quickDescriptions.SaveDescriptions();
 			}

@@ -35,7 +35,7 @@ namespace Bankarama
 			sb.Append("\"Transaction Amount\"\n");
 			for (int j = 0; j < trans.Length; j++)
 			{
-				Transaction t = (Transaction)trans[j];
+				Transaction t = trans[j];
 				// Each field is quoted, and a quote inside a description is doubled.
 				sb.Append("\"").Append(t.When.ToShortDateString()).Append("\",");
 				sb.Append("\"").Append(t.TransactionType.ToUpper()).Append("\",");

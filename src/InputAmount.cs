@@ -81,7 +81,7 @@ namespace Bankarama
 		{
 			// Each keypress shifts the amount one decimal place left and adds the digit as
 			// hundredths. For example, 12.34 followed by 5 gives 123.45.
-			decimal newAmount = 10m * amount + (decimal)digit / 100m;
+			decimal newAmount = 10m * amount + digit / 100m;
 
 			// A digit that would push the amount past INPUT_LIMIT is dropped silently, and the
 			// amount stays as it was.
@@ -97,7 +97,7 @@ namespace Bankarama
 			// example, 123.45 becomes 12.345 and then 12.34.
 			decimal newAmount = amount / 10m;
 			int trunc = (int)(newAmount * 100m);
-			amount = (decimal)(trunc / 100.0m);
+			amount = trunc / 100.0m;
 		}
 
 		public void Reset()

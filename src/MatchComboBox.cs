@@ -146,7 +146,7 @@ namespace Bankarama {
 				int at = matchAt;
 				if ( item != null && skipped.Contains( item ) )
 					at += (int)skipped[item];
-                if ( item != null && IsMatch( (string)item, newChar.ToCharArray(), at ) ) {
+                if ( item != null && IsMatch( item, newChar.ToCharArray(), at ) ) {
 					outlist.Add( item );
 					// A space that IsMatch passed over is counted, so this item's next key is
 					// compared after the character this one matched.

@@ -30,7 +30,7 @@ public class EditAccountForm : System.Windows.Forms.Form
     /// These are added to Path.InvalidPathChars, which does not include them (under Mono it holds
     /// none of " < > | either) but they cannot appear in a file name.
     /// </summary>
-    static private char[] MORE_INVALID_CHARS = new char[] {'?', '*', ':', @"\"[0], '/', '"', '<', '>', '|'};
+    static private char[] MORE_INVALID_CHARS = new char[] {'?', '*', ':', '\\', '/', '"', '<', '>', '|'};
     
     private bool balanceBoxBeenEdited = false;
     

@@ -117,8 +117,7 @@ public class Account
 			string transS = (string) transactions[realI];
 			if (transS.Equals(string.Empty))
 				continue;
-			Transaction t = Transaction.Parse(transS);
-			trans[i] = t;
+			trans[i] = Transaction.Parse(transS);
 		}
 		return trans;
 	}

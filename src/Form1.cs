@@ -623,7 +623,6 @@ namespace Bankarama
 				// DisplayTransactions sets only when selectedIndex >= 0, so index points at a
 				// displayed row.
 				int index = transactionOffset + selectedIndex;
-				Transaction t = account.GetTransaction(index);
 				DialogResult result = MessageBox.Show("Delete this transaction?", "Delete Transaction",
 					MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 				if (result.Equals(DialogResult.OK))

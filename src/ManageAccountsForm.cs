@@ -459,8 +459,7 @@ namespace Bankarama
 			string label = accountNameLabels[index].Text;
 			// Everything after the first space is the name, so names containing spaces are kept
 			// whole.
-			string name = label.Substring(label.IndexOf(' ') + 1);
-			return name;
+			return label.Substring(label.IndexOf(' ') + 1);
 		}
 
 		protected void ClearHighlight()

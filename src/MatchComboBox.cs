@@ -35,8 +35,7 @@ namespace Bankarama {
             skipped.Clear();
         }
 		protected void MatchComboBox_KeyUp(object sender, KeyEventArgs e) {
-			Keys key = e.KeyData;
-			this.AddKey( key );
+			this.AddKey( e.KeyData );
 		}
         /// <summary>
         /// Escape or Backspace clears a match in progress; with nothing typed the key passes on to

@@ -15,9 +15,8 @@ namespace Bankarama
 
 		public Preferences(string _filename, string _path)
 		{
-			StringBuilder pathBuilder = new StringBuilder();
 			// The full path is the folder, a backslash, then the file name.
-			filename = pathBuilder.Append(_path).Append("\\").Append(_filename).ToString();
+			filename = new StringBuilder().Append(_path).Append("\\").Append(_filename).ToString();
 
 			LoadPreferences();
 		}

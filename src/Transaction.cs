@@ -152,8 +152,7 @@ namespace Bankarama
 				}
 				
 				// Any nonzero flag value counts as true.
-				Transaction trans = new Transaction(timestamp, description, amount, !(a == 0), !(c == 0)); 
-				return trans;
+				return new Transaction(timestamp, description, amount, !(a == 0), !(c == 0));
 			}
 			catch (Exception) 
 			{

@@ -152,7 +152,7 @@ namespace Bankarama
 				}
 				
 				// Any nonzero flag value counts as true.
-				return new Transaction(timestamp, description, amount, !(a == 0), !(c == 0));
+				return new Transaction(timestamp, description, amount, a != 0, c != 0);
 			}
 			catch (Exception) 
 			{

@@ -855,6 +855,7 @@ namespace Bankarama
 				BuildAccountsMenu();
 				LoadAccountComplete();
 			}
+			formOpen.Dispose();
 		}
 
 		private void itemNewAccount_Click(object sender, System.EventArgs e)
@@ -869,10 +870,12 @@ namespace Bankarama
 			if (newAccount.ShowDialog() == DialogResult.OK)
 			{
 				account = newAccount.Account;
+				newAccount.Dispose();
 				BuildAccountsMenu();
 				LoadAccountComplete();
 				return true;
 			}
+			newAccount.Dispose();
 			return false;
 		}
 

@@ -431,6 +431,7 @@ namespace Bankarama
 
 				EndDialog(DialogResult.OK);
 			}
+			editAccountForm.Dispose();
 		}
 
 		private Account GetAccount(int index)
@@ -503,6 +504,7 @@ namespace Bankarama
 				currentAccount = editAccountForm.Account;
 				RebuildAccountsList();
 			}
+			editAccountForm.Dispose();
 		}
 
 		private void itemDelete_Click(object sender, EventArgs e)

@@ -47,8 +47,10 @@ public class AccountTests
 	{
 		Form1 form1 = Ui.StartWith(100);
 		Ui.Messages.Clear();
+		Form edit = null;
 		Ui.Dialogs(form =>
 		{
+			edit = form;
 			foreach (string name in new string[] { " ", ".hidden", "a/b", "a:b", "a*b", "a?b", "a\"b", "a<b", "a|b", "a\\b" })
 			{
 				Ui.Get<TextBox>(form, "nameBox").Text = name;
@@ -65,6 +67,8 @@ public class AccountTests
 		for (int i = 2; i < 10; i++)
 			Assert.StartsWith("Account Name: A file name cannot contain", Ui.Messages[i]);
 		Assert.Single(Directory.GetFiles(Path.Combine(Ui.Home, "Application Data", "Bankarama"), "*.bank"));
+		// The dialog that owned the messages is let go at once, not left to the finalizer.
+		Assert.True(edit.IsDisposed);
 		form1.Dispose();
 	}
 

@@ -41,8 +41,10 @@ public class ManageAccountsTests
 			Ui.SaveAccount(dataDir, "Account " + i, i);
 		Form1 form1 = Ui.Start();
 		string third = null;
+		Form[] dialogs = new Form[2];
 		Ui.Dialogs(manage =>
 		{
+			dialogs[0] = manage;
 			Assert.Equal("Manage Accounts [1]", Ui.Text(manage, "actionLabel"));
 			Assert.Equal(12, Rows(manage).Length);
 			Assert.StartsWith("1 Account ", Rows(manage)[0]);
@@ -66,12 +68,16 @@ public class ManageAccountsTests
 		}, Ui.Button("OK"),
 		edit =>
 		{
+			dialogs[1] = edit;
 			Assert.Equal(third, Ui.Text(edit, "nameBox"));
 			Assert.Equal("Edit Account", Ui.Text(edit, "actionLabel"));
 			Ui.Click(edit, "itemCancel");
 		});
 		Ui.Click(form1, "itemManageAccounts");
 		Ui.Done();
+		// Both dialogs are let go once they close, not left to the finalizer.
+		Assert.True(dialogs[0].IsDisposed);
+		Assert.True(dialogs[1].IsDisposed);
 		form1.Dispose();
 	}
 
